@@ -79,6 +79,7 @@ namespace Dravidor.ConnectionStringsConsole.Tests
 
             Assert.Equal("“" + name + "” connection string saved to " + fileName + Environment.NewLine, Save("/DatabaseName=Sales"));
             Assert.Equal(new[] { name, Environment.MachineName, "SQLEXPRESS", "Sales", "sa", "secret" }, Values(fileName));
+            Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(fileName));
         }   //  End of Method SaveWritesTheConnectionStringFile
 
         [Fact]

@@ -54,7 +54,12 @@ namespace Dravidor.Business.Csla
 
         public ConnectionString Save()
         {
-            using (StreamWriter writer = new StreamWriter(FileName))
+            FileStreamOptions options = new FileStreamOptions { Mode = FileMode.Create, Access = FileAccess.Write };
+
+            if (!OperatingSystem.IsWindows())
+                options.UnixCreateMode = UnixFileMode.UserRead | UnixFileMode.UserWrite;
+
+            using (StreamWriter writer = new StreamWriter(FileName, options))
             {
                 s_serializer.Serialize(writer, this);
             }
