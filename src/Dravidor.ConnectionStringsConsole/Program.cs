@@ -134,8 +134,7 @@ namespace Dravidor.ConnectionStringsConsole
             if (ParseArg(arg, USER_NAME, ref s_userName))
                 return;
 
-            if (ParseArg(arg, PASSWORD, ref s_password))
-            { }
+            ParseArg(arg, PASSWORD, ref s_password);
         }   //  End of Method ParseArg
 
         private static Boolean ParseArg(String arg, String parameter, ref String member)
